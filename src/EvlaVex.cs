@@ -61,7 +61,7 @@ namespace UserModule_EVLAVEX
                                 __context__.SourceCodeLine = 40;
                                 // Number of leading characters stripped before the port number,
                                 // such as the prefix "RS232Zone".
-                                TEMPVALUEADD = (ushort) ( 9 ) ; 
+                                TEMPVALUEADD = 9 ; 
                                 }
                             
                             else 
@@ -71,7 +71,7 @@ namespace UserModule_EVLAVEX
                                     {
                                     __context__.SourceCodeLine = 42;
                                     // The "#*PORT" prefix is six characters long.
-                                    TEMPVALUEADD = (ushort) ( 6 ) ; 
+                                    TEMPVALUEADD = 6 ; 
                                     }
                                 
                                 }
@@ -83,12 +83,12 @@ namespace UserModule_EVLAVEX
                             TEMPVALUE = (ushort) ( (Functions.Find( "[" , TEMPSTRING ) - 1) ) ; 
                             __context__.SourceCodeLine = 45;
                             // Keeps only the tag. In the example above this is "RS232Zone3".
-                            TEMPVALUETXT  .UpdateValue ( Functions.Left ( TEMPSTRING ,  (int) ( TEMPVALUE ) ) ) ; 
+                            TEMPVALUETXT  .UpdateValue ( Functions.Left ( TEMPSTRING ,  TEMPVALUE ) ) ; 
                             __context__.SourceCodeLine = 46;
                             // Remove with a count cuts the prefix off the front of TEMPVALUETXT,
                             // leaving just the number. In the example the prefix is nine
                             // characters, so "3" remains.
-                            TEMPCHANNELTXT  .UpdateValue ( Functions.Remove ( (int)( TEMPVALUEADD ) ,  TEMPVALUETXT )) ; 
+                            TEMPCHANNELTXT  .UpdateValue ( Functions.Remove ( TEMPVALUEADD ,  TEMPVALUETXT )) ; 
                             __context__.SourceCodeLine = 47;
                             // Atoi parses the digits of the remaining text. The result is used
                             // directly as the 1-based port index, so only values 1 to 32 map to an
