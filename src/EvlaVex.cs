@@ -115,7 +115,7 @@ namespace UserModule_EVLAVEX
                         } 
                     
                     catch (Exception __splus_exception_stdtry__)
-                    { SimplPlusException __splus_exception__ = new SimplPlusException(__splus_exception_stdtry__, this);
+                    { new SimplPlusException(__splus_exception_stdtry__, this);
                         
                         } 
                     __context__.SourceCodeLine = 32;
@@ -147,8 +147,7 @@ namespace UserModule_EVLAVEX
     {
         _SplusNVRAM = new SplusNVRAM( this );
         
-        SocketInfo __socketinfo__ = new SocketInfo( 1, this );
-        InitialParametersClass.ResolveHostName = __socketinfo__.ResolveHostName;
+        InitialParametersClass.ResolveHostName = new SocketInfo( 1, this ).ResolveHostName;
         
         TO_MAIN___DOLLAR__ = new StringOutput( TO_MAIN___DOLLAR____AnalogSerialOutput__, this );
         m_StringOutputList.Add( TO_MAIN___DOLLAR____AnalogSerialOutput__, TO_MAIN___DOLLAR__ );
