@@ -26,16 +26,16 @@ namespace UserModule_EVLAVEX
             try
             {
                 SplusExecutionContext __context__ = SplusThreadStartCode(__InEvent__);
-                CrestronString TEMPCHANNELTXT;
-                CrestronString TEMPVALUETXT;
+                CrestronString TEMPPREFIXTXT;
+                CrestronString TEMPTAGTXT;
                 CrestronString TEMPSTRING;
-                ushort TEMPVALUE = 0;
-                ushort TEMPVALUEADD = 0;
+                ushort TEMPTAGLENGTH = 0;
+                ushort TEMPPREFIXLENGTH = 0;
                 ushort TEMPCHANNEL = 0;
                 
-                const uint TEMPCHANNELTXT_MAXLEN = 12;const uint TEMPVALUETXT_MAXLEN = 12;const uint TEMPSTRING_MAXLEN = 512;
-                TEMPCHANNELTXT  = new CrestronString( CrestronStringEncoding.eEncodingASCII, TEMPCHANNELTXT_MAXLEN, this );
-                TEMPVALUETXT  = new CrestronString( CrestronStringEncoding.eEncodingASCII, TEMPVALUETXT_MAXLEN, this );
+                const uint TEMPPREFIXTXT_MAXLEN = 12;const uint TEMPTAGTXT_MAXLEN = 12;const uint TEMPSTRING_MAXLEN = 512;
+                TEMPPREFIXTXT  = new CrestronString( CrestronStringEncoding.eEncodingASCII, TEMPPREFIXTXT_MAXLEN, this );
+                TEMPTAGTXT  = new CrestronString( CrestronStringEncoding.eEncodingASCII, TEMPTAGTXT_MAXLEN, this );
                 TEMPSTRING  = new CrestronString( CrestronStringEncoding.eEncodingASCII, TEMPSTRING_MAXLEN, this );
                 
                 
@@ -61,7 +61,7 @@ namespace UserModule_EVLAVEX
                                 __context__.SourceCodeLine = 40;
                                 // Number of leading characters stripped before the port number,
                                 // such as the prefix "RS232Zone".
-                                TEMPVALUEADD = 9 ; 
+                                TEMPPREFIXLENGTH = 9 ; 
                                 }
                             
                             else 
@@ -71,7 +71,7 @@ namespace UserModule_EVLAVEX
                                     {
                                     __context__.SourceCodeLine = 42;
                                     // The "#*PORT" prefix is six characters long.
-                                    TEMPVALUEADD = 6 ; 
+                                    TEMPPREFIXLENGTH = 6 ; 
                                     }
                                 
                                 }
@@ -80,20 +80,20 @@ namespace UserModule_EVLAVEX
                             // Find is 1-based, so subtracting one gives the count of characters
                             // before "[". For "RS232Zone3[...]\r\n", "[" sits at position 11,
                             // giving a count of 10.
-                            TEMPVALUE = (ushort) ( (Functions.Find( "[" , TEMPSTRING ) - 1) ) ; 
+                            TEMPTAGLENGTH = (ushort) ( (Functions.Find( "[" , TEMPSTRING ) - 1) ) ; 
                             __context__.SourceCodeLine = 45;
                             // Keeps only the tag. In the example above this is "RS232Zone3".
-                            TEMPVALUETXT  .UpdateValue ( Functions.Left ( TEMPSTRING ,  TEMPVALUE ) ) ; 
+                            TEMPTAGTXT  .UpdateValue ( Functions.Left ( TEMPSTRING ,  TEMPTAGLENGTH ) ) ; 
                             __context__.SourceCodeLine = 46;
-                            // Remove with a count cuts the prefix off the front of TEMPVALUETXT,
+                            // Remove with a count cuts the prefix off the front of TEMPTAGTXT,
                             // leaving just the number. In the example the prefix is nine
                             // characters, so "3" remains.
-                            TEMPCHANNELTXT  .UpdateValue ( Functions.Remove ( TEMPVALUEADD ,  TEMPVALUETXT )) ; 
+                            TEMPPREFIXTXT  .UpdateValue ( Functions.Remove ( TEMPPREFIXLENGTH ,  TEMPTAGTXT )) ; 
                             __context__.SourceCodeLine = 47;
                             // Atoi parses the digits of the remaining text. The result is used
                             // directly as the 1-based port index, so only values 1 to 32 map to an
                             // output.
-                            TEMPCHANNEL = (ushort) ( Functions.Atoi( TEMPVALUETXT ) ) ; 
+                            TEMPCHANNEL = (ushort) ( Functions.Atoi( TEMPTAGTXT ) ) ; 
                             __context__.SourceCodeLine = 49;
                             // The whole line, including its tag and the "]\r\n" terminator, is
                             // sent to the port output.
